@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using System.Net.Sockets;
 using Newtonsoft.Json;
 using quadaNix.GFigure.Models.DSP;
-using quadaNix.GFigure.Drawing;
 
 namespace UserRun
 {

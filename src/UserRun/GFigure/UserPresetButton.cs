@@ -4,15 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using quadaNix.GFigure;
-using quadaNix.GFigure.Actions;
-using quadaNix.GFigure.Contracts;
 using quadaNix.GFigure.Controls;
-using quadaNix.GFigure.Svg;
-using quadaNix.GFigure.Utility;
 using quadaNix.Protocol;
-using quadaNix.Protocol.Den.P3;
-using quadaNix.Protocol.Den.P3.Commands;
-using quadaNix.Protocol.Den.P3.Transmitters;
 
 namespace UserRun.GFigure
 {

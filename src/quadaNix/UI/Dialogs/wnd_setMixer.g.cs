@@ -3,7 +3,6 @@ namespace quadaNix.UI.Dialogs {
     using System.Windows;
     using System.Windows.Markup;
     using System.Windows.Controls;
-    using quadaNix.UI;
     
     
     /// <summary>
