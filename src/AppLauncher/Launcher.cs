@@ -6,7 +6,7 @@ namespace AppLauncher
     {
         /// <summary>
         /// Replaces all app-level dictionaries with a fixed list of absolute URIs; ChangeLanguage
-        /// later locates the language file among these by its exact Source string.
+        /// later locates the language file among these by the file name that ends its Source.
         /// </summary>
         internal static void StartApp(string[] args) {
             UserRun.App app = new UserRun.App();

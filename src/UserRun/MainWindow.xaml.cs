@@ -192,9 +192,8 @@ namespace UserRun
                     requestedCulture = @"LanguageDictionary_TW.xaml";
                     break;
             }
-            // Matching is exact and case-sensitive on the Source string the dictionary was created
-            // with.
-            var resourceDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture));
+            // The dictionary is the one whose Source ends with the requested file name.
+            var resourceDictionary = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.EndsWith(requestedCulture));
             Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary);
             Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
         }
