@@ -801,6 +801,7 @@ namespace UserRun.ViewModels
             if (newPanel is PresetButton)
             {
                 PresetButton ctrl = newPanel as PresetButton;
+                ctrl.Click += new RoutedEventHandler(userPresetButton_Click);
                 IPAddress address = IPAddress.Parse(Constants.DEFAULT_IPADDRESS);
                 if (ctrl.IPAddr != Constants.DEFAULT_IPADDRESS && IPAddress.TryParse(ctrl.IPAddr, out address))
                 {
