@@ -1723,9 +1723,8 @@ namespace UserRun.ViewModels
 
                                 BindingOperations.SetBinding(b, CornerToogleButton.TextProperty, iibind);
 
-                                // DataContext is set to the gain value only in the INPUT case; the
-                                // gain context menu reads and writes through it. In the OUTPUT
-                                // case the DataContext is not changed here.
+                                // DataContext is set to the gain value; the gain context menu reads
+                                // and writes through it.
                                 b.DataContext = mixer.InputGain[ii + ctrl.StartIndex, b.OutIndex];
                                 b.Visibility = System.Windows.Visibility.Visible;
                             }
@@ -1774,6 +1773,7 @@ namespace UserRun.ViewModels
 
                                 BindingOperations.SetBinding(b, CornerToogleButton.TextProperty, oobind);
 
+                                b.DataContext = mixer.InputGain[b.InIndex, ctrl.StartIndex + oi];
                                 b.Visibility = System.Windows.Visibility.Visible;
                             }
                             b.OutIndex = oi + ctrl.StartIndex;
