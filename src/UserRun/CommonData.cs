@@ -108,6 +108,9 @@ namespace UserRun
 
         public static void GetDPI()
         {
+            DpiScale dpi = VisualTreeHelper.GetDpi(Application.Current.MainWindow);
+            dpix = dpi.PixelsPerInchX;
+            dpiy = dpi.PixelsPerInchY;
         }
     }
 }
