@@ -62,18 +62,10 @@ namespace UserRun.Tests
             }
         }
 
-        private static MainMixer NewMixer(string id)
-        {
-            DSPModuleParam module = new DSPModuleParam { DevIP = Device };
-            MainMixer mixer = (MainMixer)module.InitParam(Enum_DSPModuleType.Mixer, id, 0, 4);
-            module.InitNotifyValue();
-            return mixer;
-        }
-
         [Fact]
         public async Task ValueSetOnPanel_ReachesDevice_AndItsConfirmationComesBack()
         {
-            MainMixer mixer = NewMixer("set");
+            MainMixer mixer = ModelTests.NewMixer(new DSPModuleParam(), "set");
 
             NetEventArgs reply = await Await(h => MsgManager.ParamItemsSetted += h, h => MsgManager.ParamItemsSetted -= h,
                 e => ((ModuleParam)e.obj).m_id == "set", () => mixer.MixMatrix[0, 1].Value = true);
@@ -87,7 +79,7 @@ namespace UserRun.Tests
         [Fact]
         public async Task SubscribedMeter_CarriesLevelsTheDeviceComputed()
         {
-            MainMixer mixer = NewMixer("meter");
+            MainMixer mixer = ModelTests.NewMixer(new DSPModuleParam(), "meter");
             mixer.MixMatrix[0, 1].Value = true;
             mixer.InputGain[0, 1].Value = -6f;
             mixer.MixMatrix[1, 2].Value = true;
@@ -105,7 +97,7 @@ namespace UserRun.Tests
         [Fact]
         public async Task SavedPreset_WhenRecalled_ComesBackWithItsValues()
         {
-            MainMixer mixer = NewMixer("preset");
+            MainMixer mixer = ModelTests.NewMixer(new DSPModuleParam(), "preset");
             mixer.InputMute[2].Value = true;
             // As a preset button set to SAVE sends it.
             WebSocketHelper.SendMessage(Device, new JsonMsg { msg_type = JsonMsgType.PRESET_SAVE, contents = new PresetItem { name = "Stage" } });

@@ -11,7 +11,8 @@ namespace UserRun.Tests
 {
     public class ModelTests
     {
-        private static MainMixer NewMixer(DSPModuleParam module, string id)
+        /// <summary>A 4-channel mixer of the device on 127.0.0.1, whose values go out from now on.</summary>
+        internal static MainMixer NewMixer(DSPModuleParam module, string id)
         {
             module.DevIP = IPAddress.Loopback;
             MainMixer mixer = (MainMixer)module.InitParam(Enum_DSPModuleType.Mixer, id, 0, 4);
