@@ -1,15 +1,22 @@
+using System.Windows;
 using quadaNix.GFigure.Models;
 
 namespace quadaNix.GFigure.Controls
 {
-    /// <summary>A level meter of a module: it shows the level of its channel (OutIndex, else InIndex, else 0).</summary>
+    /// <summary>The level meter of a module: one bar for each level it receives, on a -98..0 dB scale.</summary>
     public class Meter : DSPProgressBar, IMeterReciver
     {
-        public Meter()
+        public static readonly DependencyProperty LevelsProperty = DependencyProperty.Register(nameof(Levels), typeof(float[]), typeof(Meter));
+
+        static Meter()
         {
-            Minimum = -98;
-            Maximum = 0;
-            Value = Minimum;
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(Meter), new FrameworkPropertyMetadata(typeof(Meter)));
+        }
+
+        public float[] Levels
+        {
+            get { return (float[])GetValue(LevelsProperty); }
+            set { SetValue(LevelsProperty, value); }
         }
 
         /// <summary>A meter shows what the device measures, not a value the panel sets.</summary>
@@ -19,11 +26,7 @@ namespace quadaNix.GFigure.Controls
 
         public void ReceiveMeter(float[] levels)
         {
-            int channel = OutIndex >= 0 ? OutIndex : InIndex >= 0 ? InIndex : 0;
-            if (channel < levels.Length)
-            {
-                Value = levels[channel];
-            }
+            Levels = levels;
         }
     }
 }
