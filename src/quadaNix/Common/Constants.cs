@@ -21,8 +21,8 @@ namespace quadaNix.Common
         /// <summary>Inputs and outputs a mixer or router module starts with.</summary>
         public const int DEFAULT_MIXER = 32;
 
-        /// <summary>Channels any other module starts with.</summary>
-        public const int DEFAULT_PARAM = 1;
+        /// <summary>Channels any other module starts with: as many as a mixer has.</summary>
+        public const int DEFAULT_PARAM = DEFAULT_MIXER;
 
         /// <summary>The path of a NotifyValue's value in a binding.</summary>
         public const string VALUE = "Value";
