@@ -206,13 +206,14 @@ namespace DspDevice
         }
 
         /// <summary>
-        /// PRESET_CALL makes the named preset current. PRESET_GET names its preset as a bare string or
-        /// as {"name"}; with none it asks for the current values. An unknown name fails, and the
-        /// failure carries what was asked.
+        /// PRESET_CALL makes the named preset current: a value the device holds and the preset does
+        /// not goes back to its start value (off, 0 dB). PRESET_GET names its preset as a bare string
+        /// or as {"name"}; with none, or a JSON null, it asks for the current values. An unknown name
+        /// fails, and the failure carries what was asked.
         /// </summary>
         private async Task SendPreset(JsonMsgType type, JToken contents, Func<JsonMsgType, JsonSubMsgType, JToken, Task> send)
         {
-            string name = contents == null ? null : contents.Type == JTokenType.String ? (string)contents : (string)contents["name"];
+            string name = contents == null || contents.Type == JTokenType.Null ? null : contents.Type == JTokenType.String ? (string)contents : (string)contents["name"];
             Dictionary<string, Dictionary<string, JToken>> values;
             lock (presets)
             {
@@ -226,7 +227,19 @@ namespace DspDevice
                 }
                 else if (type == JsonMsgType.PRESET_CALL)
                 {
-                    current = Copy(values);
+                    values = Copy(values);
+                    foreach (KeyValuePair<string, Dictionary<string, JToken>> module in current)
+                    {
+                        if (!values.ContainsKey(module.Key))
+                        {
+                            values[module.Key] = new Dictionary<string, JToken>();
+                        }
+                        foreach (KeyValuePair<string, JToken> value in module.Value.Where(v => !values[module.Key].ContainsKey(v.Key)))
+                        {
+                            values[module.Key][value.Key] = value.Value.Type == JTokenType.Boolean ? new JValue(false) : new JValue(0f);
+                        }
+                    }
+                    current = values;
                 }
                 if (values != null)
                 {

@@ -102,12 +102,30 @@ namespace UserRun.Tests
             // As a preset button set to SAVE sends it.
             WebSocketHelper.SendMessage(Device, new JsonMsg { msg_type = JsonMsgType.PRESET_SAVE, contents = new PresetItem { name = "Stage" } });
             mixer.InputMute[2].Value = false;
+            // Set first after the save, so the recall turns it off again.
+            mixer.OutputMute[1].Value = true;
 
             NetEventArgs reply = await Await(h => MsgManager.PresetCallEvent += h, h => MsgManager.PresetCallEvent -= h,
                 e => true, () => CmdManager.RecallPreset(Device, "Stage"));
 
             ModuleParam saved = ((DSPPreset)reply.obj).Params.Single(p => p.m_id == "preset");
             ParamData mute = Assert.Single(saved.datas, d => d.p_id == "InputMute.2");
+            Assert.True(Convert.ToBoolean(mute.p_value));
+            ParamData later = Assert.Single(saved.datas, d => d.p_id == "OutputMute.1");
+            Assert.False(Convert.ToBoolean(later.p_value));
+        }
+
+        [Fact]
+        public async Task PresetAskedWithNoName_BringsTheCurrentValues()
+        {
+            MainMixer mixer = ModelTests.NewMixer(new DSPModuleParam(), "current");
+            mixer.OutputMute[3].Value = true;
+
+            NetEventArgs reply = await Await(h => MsgManager.PresetDataPulled += h, h => MsgManager.PresetDataPulled -= h,
+                e => true, () => CmdManager.GetPreset(Device));
+
+            ModuleParam values = ((DSPPreset)reply.obj).Params.Single(p => p.m_id == "current");
+            ParamData mute = Assert.Single(values.datas, d => d.p_id == "OutputMute.3");
             Assert.True(Convert.ToBoolean(mute.p_value));
         }
 
