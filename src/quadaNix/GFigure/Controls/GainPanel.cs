@@ -8,7 +8,7 @@ namespace quadaNix.GFigure.Controls
 {
     /// <summary>
     /// The gain panel's text box. Like SliderExt, it edits the Value of the NotifyValue&lt;float&gt;
-    /// that the view model makes the DataContext of the panel's context menu; Enter commits the text.
+    /// that the view model makes the DataContext of the context menu holding the panel; Enter commits the text.
     /// </summary>
     public class TextBoxExt : TextBox
     {
@@ -40,14 +40,14 @@ namespace quadaNix.GFigure.Controls
 
     internal static class GainPanel
     {
-        /// <summary>Binds the property to the Value of the DataContext of the nearest context menu above the control.</summary>
+        /// <summary>Binds the property to the Value of the DataContext of the context menu that holds the control.</summary>
         public static void Bind(FrameworkElement control, DependencyProperty property)
         {
             for (FrameworkElement parent = control.Parent as FrameworkElement; parent != null; parent = parent.Parent as FrameworkElement)
             {
-                if (parent.ContextMenu != null)
+                if (parent is ContextMenu)
                 {
-                    control.SetBinding(property, new Binding("DataContext.Value") { Source = parent.ContextMenu, Mode = BindingMode.TwoWay });
+                    control.SetBinding(property, new Binding("DataContext.Value") { Source = parent, Mode = BindingMode.TwoWay });
                     return;
                 }
             }
