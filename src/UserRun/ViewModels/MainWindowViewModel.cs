@@ -1304,10 +1304,15 @@ namespace UserRun.ViewModels
 
             var success = new List<IPAddress>();
 
-            // This loop reads ChangeStatus without the lock while SetActiveStatus may add to it
-            // from socket events. Removals of reconnected devices are collected in a separate list
-            // and applied after the loop, because removing from a List during foreach throws.
-            foreach (var item in ChangeStatus)
+            // This loop walks a copy of ChangeStatus taken under the lock, as SetActiveStatus may add
+            // to it from socket events. Removals of reconnected devices are collected in a separate
+            // list and applied after the loop.
+            List<IPAddress> pending;
+            lock (ChangeStatus)
+            {
+                pending = ChangeStatus.ToList();
+            }
+            foreach (var item in pending)
             {
                 if (await WebSocketHelper.Connect(item, 8000))
                 {
