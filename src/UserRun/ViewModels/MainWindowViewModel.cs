@@ -619,13 +619,15 @@ namespace UserRun.ViewModels
                     JObject jobj = JObject.Parse(data.ToString());
                     if (jobj != null)
                     {
-                        // Opening a layout clears the document pane and the device status map
-                        // first, so devices from a previously opened layout are not reconnected.
-                        // ListDoc, ItemList and DicMeter are not cleared here and keep entries
-                        // from earlier layouts.
+                        // Opening a layout clears the document pane, the device status map and
+                        // the pages, controls and meters of a previously opened layout, so its
+                        // devices are not reconnected and its controls are not set up again.
                         DocPane.Children.Clear();
 
                         StatusDict.Clear();
+                        ListDoc.Clear();
+                        ItemList.Clear();
+                        DicMeter.Clear();
 
                         var pages = jobj[Constants.PAGES].Select(p => p);
 
