@@ -1099,8 +1099,9 @@ namespace UserRun.ViewModels
             // Walks every device address collected while the layout was built; each Connect is
             // awaited in turn with an 8000 value, so one slow device delays the connect of every
             // device after it. Only devices that connect get their status LED lit, their meters
-            // subscribed and a default preset requested.
-            foreach (var s in StatusDict.Keys)
+            // subscribed and a default preset requested. The loop walks a copy of the addresses, as
+            // a layout opened meanwhile clears and refills StatusDict.
+            foreach (var s in StatusDict.Keys.ToList())
             {
                 //连接是否成功
                 if (await WebSocketHelper.Connect(s, 8000))
