@@ -136,6 +136,11 @@ namespace UserRun.ViewModels
         private List<IPAddress> ChangeStatus = new List<IPAddress>();
 
         /// <summary>
+        /// 重连进行中
+        /// </summary>
+        private bool reconnecting;
+
+        /// <summary>
         /// 电平表列表
         /// </summary>
         private Dictionary<string, IMeterReciver> DicMeter = new Dictionary<string, IMeterReciver>();
@@ -1300,9 +1305,9 @@ namespace UserRun.ViewModels
         /// <param name="d"></param>
         private async void OnAutoConnTimer(object c, ElapsedEventArgs d)
         {
-            // The timer is stopped before the await loop so a new Elapsed event cannot start a
-            // second overlapping reconnect pass while this one is still waiting on connections. It
-            // is restarted at the end only if some devices are still pending.
+            // The timer is stopped before the await loop, and a pass that starts while another is
+            // still waiting on connections (SetActiveStatus restarts the timer) returns at once.
+            // The timer is restarted at the end only if some devices are still pending.
             autoPresetTimer.Stop();
 
             var success = new List<IPAddress>();
@@ -1313,6 +1318,8 @@ namespace UserRun.ViewModels
             List<IPAddress> pending;
             lock (ChangeStatus)
             {
+                if (reconnecting) { return; }
+                reconnecting = true;
                 pending = ChangeStatus.ToList();
             }
             foreach (var item in pending)
@@ -1337,6 +1344,7 @@ namespace UserRun.ViewModels
             lock (ChangeStatus)
             {
                 success.ForEach(UnBindingSocket);
+                reconnecting = false;
             }
 
             // Any device that still failed keeps the timer going, so a retry happens again after
