@@ -61,7 +61,7 @@ namespace UserRun.ViewModels
         /// <summary>
         /// 粘贴菜单项
         /// </summary>
-        MenuItem copyAll = new MenuItem();
+        MenuItem miPaste = new MenuItem();
 
         /// <summary>
         /// 心跳包定时器
@@ -223,10 +223,10 @@ namespace UserRun.ViewModels
         /// </summary>
         private void ConfigMenu()
         {
-            MenuItem miguge = new MenuItem();
-            miguge.Header = System.Windows.Application.Current.TryFindResource("UCADDPAGE").ToString();
-            cmenuGain.Items.Add(miguge);
-            miguge.Click += (c, d) =>
+            MenuItem miGainPanel = new MenuItem();
+            miGainPanel.Header = System.Windows.Application.Current.TryFindResource("UCADDPAGE").ToString();
+            cmenuGain.Items.Add(miGainPanel);
+            miGainPanel.Click += (c, d) =>
             {
                 // Every item in the gain menu works on ecBtn, the crosspoint that last opened the
                 // menu; with no such button, the click does nothing.
@@ -241,10 +241,10 @@ namespace UserRun.ViewModels
                 mainWindow.menu_gainpanel.IsOpen = true;
             };
 
-            MenuItem miguge1 = new MenuItem();
-            miguge1.Header = System.Windows.Application.Current.TryFindResource("SYSADDNEXTPAGE").ToString();
-            cmenuGain.Items.Add(miguge1);
-            miguge1.Click += (c, d) =>
+            MenuItem miCopy = new MenuItem();
+            miCopy.Header = System.Windows.Application.Current.TryFindResource("SYSADDNEXTPAGE").ToString();
+            cmenuGain.Items.Add(miCopy);
+            miCopy.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 // Copy stores the float gain of the current crosspoint. Paste turns on only from
@@ -252,20 +252,20 @@ namespace UserRun.ViewModels
                 copyValue = (ecBtn.DataContext as NotifyValue<float>).Value;
             };
 
-            copyAll.Header = System.Windows.Application.Current.TryFindResource("UCCOPY").ToString();
-            cmenuGain.Items.Add(copyAll);
-            copyAll.IsEnabled = false;
+            miPaste.Header = System.Windows.Application.Current.TryFindResource("UCCOPY").ToString();
+            cmenuGain.Items.Add(miPaste);
+            miPaste.IsEnabled = false;
 
-            copyAll.Click += (c, d) =>
+            miPaste.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 (ecBtn.DataContext as NotifyValue<float>).Value = (float)copyValue;
             };
 
-            MenuItem misign = new MenuItem();
-            misign.Header = System.Windows.Application.Current.TryFindResource("UCTORECALL").ToString();
-            cmenuGain.Items.Add(misign);
-            misign.Click += (c, d) =>
+            MenuItem miRowOn = new MenuItem();
+            miRowOn.Header = System.Windows.Application.Current.TryFindResource("UCTORECALL").ToString();
+            cmenuGain.Items.Add(miRowOn);
+            miRowOn.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -273,19 +273,19 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
                         // Row operations use the button's OutIndex and column operations use its
                         // InIndex on the shared mixer object of the module. The true and false
                         // flag selects between the two actions of each pair.
-                        btn.ToggleRow(ecBtn.OutIndex, true);
+                        mixer.ToggleRow(ecBtn.OutIndex, true);
                     }
                 }
             };
 
-            MenuItem miengainPage = new MenuItem();
-            miengainPage.Header = System.Windows.Application.Current.TryFindResource("UCBGALLGAIN").ToString();
-            cmenuGain.Items.Add(miengainPage);
-            miengainPage.Click += (c, d) =>
+            MenuItem miRowOff = new MenuItem();
+            miRowOff.Header = System.Windows.Application.Current.TryFindResource("UCBGALLGAIN").ToString();
+            cmenuGain.Items.Add(miRowOff);
+            miRowOff.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -293,16 +293,16 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
-                        btn.ToggleRow(ecBtn.OutIndex, false);
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        mixer.ToggleRow(ecBtn.OutIndex, false);
                     }
                 }
             };
 
-            MenuItem miengainAll = new MenuItem();
-            miengainAll.Header = System.Windows.Application.Current.TryFindResource("UCUNLGAIN").ToString();
-            cmenuGain.Items.Add(miengainAll);
-            miengainAll.Click += (c, d) =>
+            MenuItem miColumnOn = new MenuItem();
+            miColumnOn.Header = System.Windows.Application.Current.TryFindResource("UCUNLGAIN").ToString();
+            cmenuGain.Items.Add(miColumnOn);
+            miColumnOn.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -310,16 +310,16 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
-                        btn.ToggleColumn(ecBtn.InIndex, true);
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        mixer.ToggleColumn(ecBtn.InIndex, true);
                     }
                 }
             };
 
-            MenuItem miptAll = new MenuItem();
-            miptAll.Header = System.Windows.Application.Current.TryFindResource("SYSBGNEXTCHNGAIN").ToString();
-            cmenuGain.Items.Add(miptAll);
-            miptAll.Click += (c, d) =>
+            MenuItem miColumnOff = new MenuItem();
+            miColumnOff.Header = System.Windows.Application.Current.TryFindResource("SYSBGNEXTCHNGAIN").ToString();
+            cmenuGain.Items.Add(miColumnOff);
+            miColumnOff.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -327,16 +327,16 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
-                        btn.ToggleColumn(ecBtn.InIndex, false);
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        mixer.ToggleColumn(ecBtn.InIndex, false);
                     }
                 }
             };
 
-            MenuItem miopAll = new MenuItem();
-            miopAll.Header = System.Windows.Application.Current.TryFindResource("SYSUNNEXTCHNLGAIN").ToString();
-            cmenuGain.Items.Add(miopAll);
-            miopAll.Click += (c, d) =>
+            MenuItem miAllOff = new MenuItem();
+            miAllOff.Header = System.Windows.Application.Current.TryFindResource("SYSUNNEXTCHNLGAIN").ToString();
+            cmenuGain.Items.Add(miAllOff);
+            miAllOff.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -344,17 +344,17 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
-                        btn.ToggleAll(false);
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        mixer.ToggleAll(false);
                     }
                 }
             };
 
-            MenuItem miptSign = new MenuItem();
-            miptSign.Header = System.Windows.Application.Current.TryFindResource("SYSBGALLGAIN").ToString();
-            cmenuGain.Items.Add(miptSign);
+            MenuItem miResetGains = new MenuItem();
+            miResetGains.Header = System.Windows.Application.Current.TryFindResource("SYSBGALLGAIN").ToString();
+            cmenuGain.Items.Add(miResetGains);
 
-            miptSign.Click += (c, d) =>
+            miResetGains.Click += (c, d) =>
             {
                 if (ecBtn == null) { return; }
                 if (CommonData.DicDSPModuleParam.ContainsKey(ecBtn.ModuelID))
@@ -362,8 +362,8 @@ namespace UserRun.ViewModels
                     var param = CommonData.DicDSPModuleParam[ecBtn.ModuelID];
                     if (param.DicDSPParams.ContainsKey(ecBtn.ModuelID))
                     {
-                        var btn = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
-                        btn.resetAllGainsValue();
+                        var mixer = param.DicDSPParams[ecBtn.ModuelID] as MainMixer;
+                        mixer.resetAllGainsValue();
                     }
                 }
             };
@@ -467,7 +467,7 @@ namespace UserRun.ViewModels
             //已有复制值时允许粘贴
             if (copyValue != null)
             {
-                copyAll.IsEnabled = true;
+                miPaste.IsEnabled = true;
             }
         }
 
