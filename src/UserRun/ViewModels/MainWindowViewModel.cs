@@ -808,7 +808,7 @@ namespace UserRun.ViewModels
             if (newPanel is PresetButton)
             {
                 PresetButton ctrl = newPanel as PresetButton;
-                ctrl.Click += new RoutedEventHandler(userPresetButton_Click);
+                ctrl.Click += new RoutedEventHandler(presetButton_Click);
                 IPAddress address = IPAddress.Parse(Constants.DEFAULT_IPADDRESS);
                 if (ctrl.IPAddr != Constants.DEFAULT_IPADDRESS && IPAddress.TryParse(ctrl.IPAddr, out address))
                 {
@@ -1552,25 +1552,23 @@ namespace UserRun.ViewModels
             {
                 if (ctrl.ActionType == Enum_PresetActionType.CALL)
                 {
-                    UserPresetButton userPreset = (UserPresetButton)c;
                     JsonMsg msg = new JsonMsg();
                     msg.msg_type = JsonMsgType.PRESET_CALL;
-                    PresetItem Param = new PresetItem();
-                    Param.name = userPreset.Title;
-                    msg.contents = Param;
+                    PresetItem item = new PresetItem();
+                    item.name = ctrl.Title;
+                    msg.contents = item;
 
-                    WebSocketHelper.SendMessage(IPAddress.Parse(userPreset.IPAddr), msg);
+                    WebSocketHelper.SendMessage(IPAddress.Parse(ctrl.IPAddr), msg);
                 }
                 else if (ctrl.ActionType == Enum_PresetActionType.SAVE)
                 {
-                    UserPresetButton userPreset = (UserPresetButton)c;
                     JsonMsg msg = new JsonMsg();
                     msg.msg_type = JsonMsgType.PRESET_SAVE;
-                    PresetItem Param = new PresetItem();
-                    Param.name = userPreset.Title;
-                    msg.contents = Param;
+                    PresetItem item = new PresetItem();
+                    item.name = ctrl.Title;
+                    msg.contents = item;
 
-                    WebSocketHelper.SendMessage(IPAddress.Parse(userPreset.IPAddr), msg);
+                    WebSocketHelper.SendMessage(IPAddress.Parse(ctrl.IPAddr), msg);
                 }
             }
         }
@@ -1580,29 +1578,29 @@ namespace UserRun.ViewModels
         /// </summary>
         /// <param name="c"></param>
         /// <param name="d"></param>
-        private void userPresetButton_Click(object c, RoutedEventArgs d)
+        private void presetButton_Click(object c, RoutedEventArgs d)
         {
             if ((c as PresetButton).ActionType == Enum_PresetActionType.CALL)
             {
-                PresetButton userPreset = (PresetButton)c;
+                PresetButton presetButton = (PresetButton)c;
                 JsonMsg msg = new JsonMsg();
                 msg.msg_type = JsonMsgType.PRESET_CALL;
-                PresetItem Param = new PresetItem();
-                Param.name = userPreset.PresetName;
-                msg.contents = Param;
+                PresetItem item = new PresetItem();
+                item.name = presetButton.PresetName;
+                msg.contents = item;
 
-                WebSocketHelper.SendMessage(IPAddress.Parse(userPreset.IPAddr), msg);
+                WebSocketHelper.SendMessage(IPAddress.Parse(presetButton.IPAddr), msg);
             }
             else if ((c as PresetButton).ActionType == Enum_PresetActionType.SAVE)
             {
-                PresetButton userPreset = (PresetButton)c;
+                PresetButton presetButton = (PresetButton)c;
                 JsonMsg msg = new JsonMsg();
                 msg.msg_type = JsonMsgType.PRESET_SAVE;
-                PresetItem Param = new PresetItem();
-                Param.name = userPreset.PresetName;
-                msg.contents = Param;
+                PresetItem item = new PresetItem();
+                item.name = presetButton.PresetName;
+                msg.contents = item;
 
-                WebSocketHelper.SendMessage(IPAddress.Parse(userPreset.IPAddr), msg);
+                WebSocketHelper.SendMessage(IPAddress.Parse(presetButton.IPAddr), msg);
             }
         }
 
