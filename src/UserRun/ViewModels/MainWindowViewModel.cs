@@ -416,10 +416,10 @@ namespace UserRun.ViewModels
                     {
                         // The matching modules are looked up again for every parameter in the
                         // preset; each parameter is applied to all modules of the calling device.
-                        var dels = CommonData.DicDSPModuleParam.Values.Where(d => { return d.DevIP.Equals(e.IP); });
-                        if (dels != null)
+                        var modules = CommonData.DicDSPModuleParam.Values.Where(d => { return d.DevIP.Equals(e.IP); });
+                        if (modules != null)
                         {
-                            foreach (var item in dels)
+                            foreach (var item in modules)
                             {
                                 item.SetParam(c);
                             }
@@ -706,9 +706,9 @@ namespace UserRun.ViewModels
                 // Control types are resolved by name from the first loaded assembly whose name
                 // contains ".Controls", so the "type" entry in the file must be a full type name
                 // from that assembly.
-                var temp = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => { return x.GetName().Name.Contains(".Controls"); });
+                var controlsAssembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => { return x.GetName().Name.Contains(".Controls"); });
 
-                type = temp.GetType(strType);
+                type = controlsAssembly.GetType(strType);
 
                 // An unknown type or a failed deserialization returns from the whole method, not
                 // just this control. The rest of that page is then skipped, along with
@@ -1009,7 +1009,7 @@ namespace UserRun.ViewModels
                                         if (crsbtn != null && (s as NotifyValue<bool>).Value)
                                         {
                                             var source = (UserMixerButton)crsbtn;
-                                            var dels = ItemList.Where(o =>
+                                            var others = ItemList.Where(o =>
                                             {
                                                 return o is UserMixerButton &&
                                                 (o as UserMixerButton).ModuelID == source.ModuelID &&
@@ -1020,9 +1020,9 @@ namespace UserRun.ViewModels
                                                 (o as UserMixerButton).DataContext is NotifyValue<bool> &&
                                                 ((o as UserMixerButton).DataContext as NotifyValue<bool>).Value;
                                             }).ToList();
-                                            if (dels.Count > 0)
+                                            if (others.Count > 0)
                                             {
-                                                dels.ForEach(d =>
+                                                others.ForEach(d =>
                                                 {
                                                     // Clearing the other buttons is queued through a
                                                     // task onto the dispatcher rather than done inline,
@@ -1423,10 +1423,10 @@ namespace UserRun.ViewModels
                     // A preset pulled from one device is applied to every module parameter set
                     // whose DevIP matches that device, on the UI thread because those values are
                     // bound to controls.
-                    var dels = CommonData.DicDSPModuleParam.Values.Where(c => { return c.DevIP.Equals(e.IP); });
-                    if (dels != null)
+                    var modules = CommonData.DicDSPModuleParam.Values.Where(c => { return c.DevIP.Equals(e.IP); });
+                    if (modules != null)
                     {
-                        foreach (var item in dels)
+                        foreach (var item in modules)
                         {
                             item.SetPreset(preset);
                         }
@@ -1461,10 +1461,10 @@ namespace UserRun.ViewModels
 
                 if (param != null)
                 {
-                    var dels = CommonData.DicDSPModuleParam.Values.Where(c => { return c.DevIP.Equals(e.IP); });
-                    if (dels != null)
+                    var modules = CommonData.DicDSPModuleParam.Values.Where(c => { return c.DevIP.Equals(e.IP); });
+                    if (modules != null)
                     {
-                        foreach (var item in dels)
+                        foreach (var item in modules)
                         {
                             item.SetParam(param);
                         }
