@@ -241,7 +241,7 @@ namespace UserRun
 
         #region --- Event handler ---
 
-        private void Dc_system_BehaviorChanged(Behavior BehaviorChanged)
+        private void Dc_system_BehaviorChanged(Behavior behavior)
         {
         }
 
@@ -256,7 +256,7 @@ namespace UserRun
             Application.Current.Shutdown();
         }
 
-        private void iBtn_1_Click(object sender, RoutedEventArgs e)
+        private void btn_maxrestore_Click(object sender, RoutedEventArgs e)
         {
             DoChangWindowSize();
         }
@@ -274,8 +274,7 @@ namespace UserRun
         {
             get
             {
-                object hH = typeof(Window).GetProperty("CriticalHandle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this, new object[0]);
-                return (IntPtr)hH;
+                return (IntPtr)typeof(Window).GetProperty("CriticalHandle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this, new object[0]);
             }
         }
 
@@ -318,7 +317,7 @@ namespace UserRun
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void MetroWindow_Loaded_Under1(object sender, System.Windows.RoutedEventArgs e)
+        private void MainWindow_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             if (!string.IsNullOrEmpty(_filePath)) CommonData.CMainWindowViewModel.OpenJsonFile(_filePath);
             // The menu starts collapsed once loading finishes; it only appears when the mouse
