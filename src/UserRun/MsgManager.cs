@@ -214,14 +214,13 @@ namespace UserRun
                 // Both "Type" and "SubType" must be present and integer-valued: a missing key
                 // throws on ToString and a non-numeric value throws in int.Parse, and this handler
                 // catches neither.
-                JsonMsgType ms = (JsonMsgType)int.Parse(j["Type"].ToString());
-                JsonSubMsgType mss = (JsonSubMsgType)int.Parse(j["SubType"].ToString());
+                JsonMsgType type = (JsonMsgType)int.Parse(j["Type"].ToString());
+                JsonSubMsgType subType = (JsonSubMsgType)int.Parse(j["SubType"].ToString());
 
-                string set = string.Empty;
-                switch (ms)
+                switch (type)
                 {
                     case JsonMsgType.PROJECTFILE_SET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 Notify_ArchviePushed();
@@ -229,7 +228,7 @@ namespace UserRun
                         }
                         break;
                     case JsonMsgType.TOPOFILE_SET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 Notify_TopoDataPushed();
@@ -237,7 +236,7 @@ namespace UserRun
                         }
                         break;
                     case JsonMsgType.PRESET_SET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 Notify_PresetDataPushed();
@@ -245,15 +244,14 @@ namespace UserRun
                         }
                         break;
                     case JsonMsgType.METER_GET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 // A reply without Content raises nothing, and neither does content
                                 // that deserializes to null.
                                 if (j["Content"] != null)
                                 {
-                                    set = j["Content"].ToString();
-                                    ModuleParamList mp = JsonConvert.DeserializeObject<ModuleParamList>(set);
+                                    ModuleParamList mp = JsonConvert.DeserializeObject<ModuleParamList>(j["Content"].ToString());
                                     if (mp != null)
                                     {
                                         // The incoming NetEventArgs is reused: its obj is replaced
@@ -268,13 +266,12 @@ namespace UserRun
                         }
                         break;
                     case JsonMsgType.PRESET_GET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 if (j["Content"] != null)
                                 {
-                                    set = j["Content"].ToString();
-                                    DSPPreset dspp = JsonConvert.DeserializeObject<DSPPreset>(set);
+                                    DSPPreset dspp = JsonConvert.DeserializeObject<DSPPreset>(j["Content"].ToString());
                                     if (dspp != null)
                                     {
                                         e.obj = dspp;
@@ -285,7 +282,7 @@ namespace UserRun
                         }
                         break;
                     case JsonMsgType.DSPPARAM_SET:
-                        switch (mss)
+                        switch (subType)
                         {
                             case JsonSubMsgType.OK:
                                 if (j["Content"] != null)
