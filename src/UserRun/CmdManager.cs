@@ -21,7 +21,7 @@ namespace UserRun
             MsgData msg = new MsgData();
             msg.messageType = MsgType.MSG_GET_DEVINFO;
             msg.subtype = 0;
-            CommonUDP.BroadcastSend(msg.ToBytes(),6001);
+            CommonUDP.BroadcastSend(msg.ToBytes(),msg.port);
 
             // ToBytes is called again after the change, so the bytes already broadcast keep
             // subtype 0.
