@@ -37,7 +37,7 @@ namespace quadaNix.UI.Dialogs {
                 this.ReInputNum = int.Parse(this.cbox_input.Text.Trim());
                 this.ReOutputNum = int.Parse(this.cbox_output.Text.Trim());
                 this.ReModuleID = this.tBox_moduleId.Text.Trim();
-                if (this.ReOutputNum > 32 || this.ReInputNum > 32) {
+                if (this.ReOutputNum > quadaNix.Common.Constants.DEFAULT_MIXER || this.ReInputNum > quadaNix.Common.Constants.DEFAULT_MIXER) {
                     quadaNix.Theme.PopupWindow wnd = new quadaNix.Theme.PopupWindow();
                     wnd.Owner = this;
                     string tip = this.TryFindResource(Strings.JsonKeyLookup.Qt3DdKYG62(22)).ToString();
